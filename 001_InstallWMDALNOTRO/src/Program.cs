@@ -1,0 +1,20 @@
+using System;
+using System.Windows.Forms;
+
+namespace Install_WM_DALNOTRO
+{
+    /// <summary>
+    /// Entry class; the process runs until Form1 closes.
+    /// </summary>
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        [MTAThread]
+        static void Main()
+        {
+            Application.Run(new Form1());   
+        }
+    }
+}
