@@ -574,7 +574,7 @@ namespace InstallDALNOTRO_CE
             String[] matchingfiles;
             foreach (String folder in folders)
             {
-                subfolders = Directory.GetDirectories(folder);
+                subfolders = Directory.GetDirectories("\\" + Path.GetFileName(folder));
                 foreach (String subfolder in subfolders)
                 {
                     matchingfiles = Directory.GetFiles(subfolder, "GIS360main.dll");
