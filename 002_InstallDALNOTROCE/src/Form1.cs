@@ -55,23 +55,23 @@ namespace InstallDALNOTRO_CE
                 int best = -1;
                 foreach (var bfile in cabfilelist)
                 {
-                    int pos = bfile.LastIndexOf("360_");
+                    int pos = bfile.LastIndexOf("dalnotro_");
                     if (pos > 0)
                     {
                         // Cuts from the suffix start and then drops the 4-character ".bin", e.g.
                         // "...\wm_dalnotro_12.bin" gives "12". A non-numeric suffix makes Parse
                         // throw, and that file is skipped.
-                        String s = bfile.Substring(pos+4);
+                        String s = bfile.Substring(pos+9);
                         s = s.Substring(0, s.Length - 4);
                         try {
                             int isn = Int32.Parse(s);
                             if (isn > best)     
                             {
                                 best = isn;
-                                // pos-6 is the start of "wm_gis", so bestbin is the bare file
+                                // pos-3 is the start of "wm_", so bestbin is the bare file
                                 // name, e.g. "wm_dalnotro_12.bin". The click handlers join it to the
                                 // folder.
-                                bestbin = bfile.Substring(pos-6);
+                                bestbin = bfile.Substring(pos-3);
                             }
                         }
                         catch { }
