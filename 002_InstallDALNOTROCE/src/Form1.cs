@@ -677,8 +677,8 @@ namespace InstallDALNOTRO_CE
                 }
                 catch { }
 
-                AttemptFileDelete(@"\Windows\Start Menu\Programs\DALNOTRO.lnk");
-                AttemptFileDelete(@"\Windows\Start Menu\DALNOTRO.lnk");
+                AttemptFileDelete(Environment.GetFolderPath(Environment.SpecialFolder.Programs) + "\\GIS360Mobile.lnk");
+                AttemptFileDelete(Environment.GetFolderPath(Environment.SpecialFolder.StartMenu) + "\\GIS360Mobile.lnk");
                 AttemptFileDelete(@"\Windows\Start Menu\Programme\DALNOTRO.lnk");
                 AttemptFileDelete(@"\NandFlash\GIS360Mobile.lnk");   
              
