@@ -5,7 +5,7 @@ using InstallDALNOTRO_CE;
 namespace Install_WM_DALNOTRO
 {
     /// <summary>
-    /// Entry class; the process runs until Form1 closes.
+    /// Entry class; the process runs until Form1 closes, or ends at once when the licence is refused.
     /// </summary>
     static class Program
     {
@@ -15,7 +15,8 @@ namespace Install_WM_DALNOTRO
         [MTAThread]
         static void Main()
         {
-            Application.Run(new Form1());   
+            if (new Form2().ShowDialog() == DialogResult.OK)
+                Application.Run(new Form1());   
         }
     }
 }
