@@ -118,11 +118,12 @@ public class Form1Tests
     }
 
     [Fact]
-    public void FailedExtractionOffersTheInstallButtonsAgain()
+    public void FailedExtractionKeepsThePackageForARetry()
     {
-        using (Device device = new Device("/Program Files", "/NandFlash"))
+        // A folder stands where the program file goes, so that entry cannot be written.
+        using (Device device = new Device("/Program Files/GIS360Mobile/GIS360Mobile.exe", "/NandFlash"))
         {
-            Device.BesideExe("wm_dalnotro_2.bin", ("..\\x", Device.Bytes("x")), ("GIS360Mobile.exe", Device.Bytes("exe")));
+            Device.BesideExe("wm_dalnotro_2.bin", Device.Program);
             Form1 form = Device.Form1();
             Device.Button(form, "button_InstallMain").PerformClick();
             Assert.Equal(new[] { "Error.  Insufficient storage space?" }, device.Messages);
@@ -130,6 +131,10 @@ public class Form1Tests
             Assert.True(Device.Button(form, "button_InstallMain").Visible);
             Assert.True(Device.Button(form, "button_InstallNand").Visible);
             Assert.False(form.Controls["progressBar1"].Visible);
+            Directory.Delete("/Program Files/GIS360Mobile/GIS360Mobile.exe");
+            Device.Button(form, "button_InstallMain").PerformClick();
+            AssertInstalled("/Program Files/GIS360Mobile");
+            Assert.Equal("Restarting the device BEFORE using DALNOTRO is recommended", device.Messages[1]);
         }
     }
 
@@ -170,16 +175,18 @@ public class Form1Tests
     }
 
     [Fact]
-    public void DecompressorSkipsRootedEmptyAndParentNames()
+    public void DecompressorSkipsBadNamesAndUnwritableEntries()
     {
         string dest = Path.Combine(Path.GetTempPath(), "dalnotro-test", "a", "dest");
+        Directory.CreateDirectory(dest + "/sub/folder");
         string package = Device.Package(Path.GetTempFileName(), ("/rooted", Device.Bytes("r")), ("", Device.Bytes("e")),
-            ("sub\\..\\..\\up", Device.Bytes("u")), ("sub\\ok.txt", Device.Bytes("ok")));
+            ("sub\\..\\..\\up", Device.Bytes("u")), ("sub\\folder", Device.Bytes("f")), ("sub\\ok.txt", Device.Bytes("ok")));
         ProgressBar bar = new ProgressBar();
-        Assert.Equal(3, new decompressor().extractfiles(package, dest, true, ref bar));
+        Assert.Equal(4, new decompressor().extractfiles(package, dest, true, ref bar));
         Assert.Equal(new[] { dest + "/sub/ok.txt" }, Directory.GetFiles(Path.GetDirectoryName(dest), "*", SearchOption.AllDirectories));
         Assert.False(File.Exists("/rooted"));
-        Assert.False(File.Exists(package));
+        Assert.True(File.Exists(package));
+        File.Delete(package);
         Directory.Delete(Path.Combine(Path.GetTempPath(), "dalnotro-test"), true);
     }
 }

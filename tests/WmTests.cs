@@ -40,19 +40,21 @@ public class WmTests
     }
 
     [Fact]
-    public void ExtractFilesWritesEntriesAndSkipsParentNames()
+    public void ExtractFilesWritesEntriesAndSkipsParentNamesAndUnwritableItems()
     {
         string root = Path.Combine(Path.GetTempPath(), "dalnotro-test", "a");
+        Directory.CreateDirectory(root + "/dest/folder");
         string package = Device.Package(Path.GetTempFileName(), ("bin\\GIS360Mobile.exe", Device.Bytes("exe")),
-            ("..\\x", Device.Bytes("x")), ("maps\\data.txt.gz", Device.Gz("map data")));
+            ("..\\x", Device.Bytes("x")), ("folder", Device.Bytes("f")), ("maps\\data.txt.gz", Device.Gz("map data")));
         ProgressBar bar = new ProgressBar();
         Label label = new Label();
-        Assert.Equal(1, new decompressor().extractfiles(package, root + "/dest", true, ref bar, ref label));
+        Assert.Equal(2, new decompressor().extractfiles(package, root + "/dest", true, ref bar, ref label));
         Assert.Equal("exe", File.ReadAllText(root + "/dest/bin/GIS360Mobile.exe"));
         Assert.Equal("map data", File.ReadAllText(root + "/dest/maps/data.txt"));
         Assert.Equal(2, Directory.GetFiles(root, "*", SearchOption.AllDirectories).Length);
         Assert.Equal("Cleaning up before restart.", label.Text);
-        Assert.False(File.Exists(package));
+        Assert.True(File.Exists(package));
+        File.Delete(package);
         Directory.Delete(Path.GetDirectoryName(root), true);
     }
 }

@@ -19,6 +19,7 @@ namespace Install_WM_DALNOTRO
 
 
             Int32 prog = 0;
+            FileStream fs = null;
 
             try
             {
@@ -31,7 +32,7 @@ namespace Install_WM_DALNOTRO
 
                 }
                 string SavPath = destfolder;
-                FileStream fs = new FileStream(FileName, FileMode.Open);
+                fs = new FileStream(FileName, FileMode.Open);
                 BinaryReader binRead = new BinaryReader(fs);
 
                 bool decompress = true;
@@ -93,9 +94,11 @@ namespace Install_WM_DALNOTRO
 
 
                     //create the new file
+                    long nextitem = binRead.BaseStream.Position + filelength;
+                    FileStream fs1 = null;
                     try
                     {
-                        FileStream fs1 = new FileStream(savFile, FileMode.Create);
+                        fs1 = new FileStream(savFile, FileMode.Create);
                         BinaryWriter binWrite = new BinaryWriter(fs1);
                         for (long i = 0; i < filelength; i++) binWrite.Write(binRead.ReadByte());
                         try
@@ -117,7 +120,10 @@ namespace Install_WM_DALNOTRO
                     {
 
                         prog++;
-
+                        try { fs1.Close(); } catch { }
+                        // The rest of the item's bytes are skipped so the reader stays aligned on
+                        // the next item's header.
+                        binRead.BaseStream.Seek(nextitem, SeekOrigin.Begin);
                     }
 
 
@@ -134,6 +140,10 @@ namespace Install_WM_DALNOTRO
                             if (ok)
                             {
                                 System.IO.File.Delete(savFile);
+                            }
+                            else
+                            {
+                                prog++;
                             }
 
                         }
@@ -164,7 +174,8 @@ namespace Install_WM_DALNOTRO
 
                 try
                 {
-                    if (DeleteOnCompletion)
+                    // After any failure the package stays, so it can be read again.
+                    if (DeleteOnCompletion && prog == 0)
                     {
                         System.IO.File.Delete(FileName);
                     }
@@ -177,6 +188,7 @@ namespace Install_WM_DALNOTRO
             catch
             {
                 prog++;
+                try { fs.Close(); } catch { }
             }
 
             return prog;

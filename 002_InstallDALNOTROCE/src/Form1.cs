@@ -253,8 +253,8 @@ namespace InstallDALNOTRO_CE
             // Stage2 must run before extraction so that the progress bar, which sits where the
             // install buttons are, is visible while extractfiles updates it.
             Stage2();
-            // Passing true deletes the package once the entry loop completes, even when individual
-            // entries failed. A return of 0 means no errors.
+            // Passing true deletes the package once every entry was written, so a failed install
+            // can be retried. A return of 0 means no errors.
             if (deco.extractfiles(foldername + "\\" + bestbin, targetfile, true, ref progressBar1) == 0)
             {
                 ShortCuts_Make(targetfile + "\\GIS360Mobile.exe");

@@ -19,6 +19,7 @@ public class decompressor
         public int extractfiles(String FileName, String destfolder, bool DeleteOnCompletion, ref System.Windows.Forms.ProgressBar PB)
         {
             int ErrorCount = 0;
+            FileStream MyFile = null;
             try
             {
                 try
@@ -31,7 +32,7 @@ public class decompressor
 
                 string destnation = destfolder;
 
-                FileStream MyFile = new FileStream(FileName, FileMode.Open);
+                MyFile = new FileStream(FileName, FileMode.Open);
                 BinaryReader reader = new BinaryReader(MyFile);
 
                 bool doScan = true;
@@ -81,10 +82,12 @@ public class decompressor
                     }
                     catch { }
 
+                    long nextentry = reader.BaseStream.Position + filelength;
+                    FileStream OutputStream = null;
                     try
                     {
 
-                        FileStream OutputStream = new FileStream(extractedto, FileMode.Create);
+                        OutputStream = new FileStream(extractedto, FileMode.Create);
                         BinaryWriter MyWriter = new BinaryWriter(OutputStream);
                         for (long tally = 0; tally < filelength; tally++)
                         {
@@ -96,7 +99,10 @@ public class decompressor
                     catch
                     {
                         ErrorCount++;
-
+                        try { OutputStream.Close(); } catch { }
+                        // The rest of the entry's data is skipped, so the next header is read from
+                        // the right offset.
+                        reader.BaseStream.Seek(nextentry, SeekOrigin.Begin);
                     }
                     // A .gz entry is expanded beside itself. The .gz is deleted only when
                     // decompression succeeded.
@@ -111,6 +117,7 @@ public class decompressor
                                 {
                                     File.Delete(extractedto);
                                 }
+                                else { ErrorCount++; }
 
                             }
                             catch { ErrorCount++; }
@@ -123,9 +130,9 @@ public class decompressor
                 }
                 try { reader.Close(); } catch { }
                 try { MyFile.Close(); } catch { }
-                // Reached only when the loop completes without throwing. A fatal read error leaves
-                // the package in place.
-                try { if (DeleteOnCompletion) { File.Delete(FileName); } } catch { }
+                // Reached only when the loop completes without throwing. The package stays in place
+                // after any failure, so a retry can read it again.
+                try { if (DeleteOnCompletion && ErrorCount == 0) { File.Delete(FileName); } } catch { }
 
 
 
@@ -133,6 +140,7 @@ public class decompressor
             catch
             {
                 ErrorCount++;
+                try { MyFile.Close(); } catch { }
             }
             return ErrorCount;
         }
