@@ -434,9 +434,7 @@ namespace InstallDALNOTRO_CE
             if (Directory.Exists(autoinstallfolder) && File.Exists(autoinstallfolder+"\\Shutcut.ini"))
             {
                 work = ReadText(autoinstallfolder+"\\Shutcut.ini");
-                // A file with only one line is not filtered, so its line is kept even if it
-                // matches.
-                if (work.Count > 1)
+                if (work.Count > 0)
                 {
                     int i = 0;
                     // The index advances only when nothing was removed, because RemoveAt shifts
@@ -460,8 +458,7 @@ namespace InstallDALNOTRO_CE
         }
 
         /// <summary>
-        /// Same filter as ShutCutAdd without adding an entry. A one-line file is rewritten
-        /// unchanged.
+        /// Same filter as ShutCutAdd without adding an entry.
         /// </summary>
         private void ShutCutRemove()
         {
@@ -470,7 +467,7 @@ namespace InstallDALNOTRO_CE
             if (Directory.Exists(autoinstallfolder) && File.Exists(autoinstallfolder + "\\Shutcut.ini"))
             {
                 work = ReadText(autoinstallfolder + "\\Shutcut.ini");
-                if (work.Count > 1)
+                if (work.Count > 0)
                 {
                     int i = 0;
                     while (i < work.Count)
