@@ -250,9 +250,9 @@ namespace InstallDALNOTRO_CE
 
             decompressor deco = new decompressor();
             String foldername = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
-            // Stage2 must run before extraction so that the progress bar, which sits where the
-            // install buttons are, is visible while extractfiles updates it.
-            Stage2();
+            // ShowProgressBar must run before extraction so that the progress bar, which sits where
+            // the install buttons are, is visible while extractfiles updates it.
+            ShowProgressBar();
             // Passing true deletes the package once every entry was written, so a failed install
             // can be retried. A return of 0 means no errors.
             if (deco.extractfiles(foldername + "\\" + bestbin, targetfile, true, ref progressBar1) == 0)
@@ -266,7 +266,7 @@ namespace InstallDALNOTRO_CE
             else
             {
                 MessageBox.Show("Error.  Insufficient storage space?");
-                Stage1();
+                ShowInstallButtons();
             }
         }
 
@@ -281,7 +281,7 @@ namespace InstallDALNOTRO_CE
 
             decompressor deco = new decompressor();
             String foldername = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
-            Stage2();
+            ShowProgressBar();
             if (deco.extractfiles(foldername + "\\" + bestbin, targetfile, true, ref progressBar1) == 0)
             {
                 ShortCuts_Make(targetfile + "\\GIS360Mobile.exe");
@@ -293,7 +293,7 @@ namespace InstallDALNOTRO_CE
             else
             {
                 MessageBox.Show("Error.  Insufficient storage space?");
-                Stage1();
+                ShowInstallButtons();
             }
         }
 
@@ -310,7 +310,7 @@ namespace InstallDALNOTRO_CE
 
             decompressor deco = new decompressor();
             String foldername = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
-            Stage2();
+            ShowProgressBar();
             if (deco.extractfiles(foldername + "\\" + bestbin, targetfile, true, ref progressBar1) == 0)
             {
                 ShortCuts_Make(targetfile + "\\GIS360Mobile.exe");
@@ -330,7 +330,7 @@ namespace InstallDALNOTRO_CE
             else
             {
                 MessageBox.Show("Error.  Insufficient storage space?");
-                Stage1();
+                ShowInstallButtons();
             }
         }
 
@@ -489,7 +489,7 @@ namespace InstallDALNOTRO_CE
         /// <summary>
         /// Restores the install buttons and hides the progress bar after a failed extraction.
         /// </summary>
-        private void Stage1()
+        private void ShowInstallButtons()
         {
             button_InstallMain.Visible = true;
             button_InstallMain.Show();
@@ -506,7 +506,7 @@ namespace InstallDALNOTRO_CE
         /// The install buttons occupy the same area as the progress bar, so they are hidden to
         /// reveal it.
         /// </summary>
-        private void Stage2()
+        private void ShowProgressBar()
         {
             button_InstallMain.Visible = false;
             button_InstallMain.Hide();
