@@ -42,8 +42,8 @@ namespace InstallDALNOTRO_CE
 
             String foldername = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
             // Packages are looked for only in the folder holding this executable.
-            String[] cabfilelist = Directory.GetFiles(foldername, "wm_dalnotro_*.bin");
-            if( cabfilelist.Length < 1)
+            String[] binfilelist = Directory.GetFiles(foldername, "wm_dalnotro_*.bin");
+            if( binfilelist.Length < 1)
             {
                 label1.Text = "No binaries found";
                 label1.Refresh();
@@ -53,7 +53,7 @@ namespace InstallDALNOTRO_CE
                 // Picks the highest numeric suffix, compared as numbers rather than text, so _10
                 // beats _9. On a tie the first file listed is kept.
                 int best = -1;
-                foreach (var bfile in cabfilelist)
+                foreach (var bfile in binfilelist)
                 {
                     int pos = bfile.LastIndexOf("dalnotro_");
                     if (pos > 0)
@@ -64,10 +64,10 @@ namespace InstallDALNOTRO_CE
                         String s = bfile.Substring(pos+9);
                         s = s.Substring(0, s.Length - 4);
                         try {
-                            int isn = Int32.Parse(s);
-                            if (isn > best)     
+                            int number = Int32.Parse(s);
+                            if (number > best)     
                             {
-                                best = isn;
+                                best = number;
                                 // pos-3 is the start of "wm_", so bestbin is the bare file
                                 // name, e.g. "wm_dalnotro_12.bin". The click handlers join it to the
                                 // folder.
@@ -162,7 +162,7 @@ namespace InstallDALNOTRO_CE
         void ShortCuts_Make(string linktargetname)
         {
             string linkcore;
-            linkcore = (char)34 + linktargetname + (char)34;
+            linkcore = '"' + linktargetname + '"';
             // Shortcut text is the quoted target's length as at least two digits, then '#', then
             // the quoted target. For example, \A\B.exe becomes 10#"\A\B.exe", with 8 characters
             // plus 2 quotes.
@@ -235,18 +235,18 @@ namespace InstallDALNOTRO_CE
 
         private void button_InstallMain_Click(object sender, EventArgs e)
         {
-            string targetfile = "";
+            string targetfolder = "";
             // The first existing program folder is used, with "\Program Files" checked first.
             if (System.IO.Directory.Exists("\\Program Files"))
             {
-                targetfile = "\\Program Files\\GIS360Mobile";
+                targetfolder = "\\Program Files\\GIS360Mobile";
             }
             else if (System.IO.Directory.Exists("\\Programme"))
             {
-                targetfile = "\\Programme\\GIS360Mobile";
+                targetfolder = "\\Programme\\GIS360Mobile";
             }
 
-            label1.Text = targetfile;
+            label1.Text = targetfolder;
 
             decompressor deco = new decompressor();
             String foldername = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
@@ -255,9 +255,9 @@ namespace InstallDALNOTRO_CE
             ShowProgressBar();
             // Passing true deletes the package once every entry was written, so a failed install
             // can be retried. A return of 0 means no errors.
-            if (deco.extractfiles(foldername + "\\" + bestbin, targetfile, true, ref progressBar1) == 0)
+            if (deco.extractfiles(foldername + "\\" + bestbin, targetfolder, true, ref progressBar1) == 0)
             {
-                ShortCuts_Make(targetfile + "\\GIS360Mobile.exe");
+                ShortCuts_Make(targetfolder + "\\GIS360Mobile.exe");
                 label1.Text = "Process finished";
                 label1.Refresh();
                 MessageBox.Show("Restarting the device BEFORE using DALNOTRO is recommended");
@@ -276,15 +276,15 @@ namespace InstallDALNOTRO_CE
         /// </summary>
         private void button_InstallCard_Click(object sender, EventArgs e)
         {
-            string targetfile = largestcard + "\\GIS360Mobile";
-            label1.Text = targetfile;
+            string targetfolder = largestcard + "\\GIS360Mobile";
+            label1.Text = targetfolder;
 
             decompressor deco = new decompressor();
             String foldername = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
             ShowProgressBar();
-            if (deco.extractfiles(foldername + "\\" + bestbin, targetfile, true, ref progressBar1) == 0)
+            if (deco.extractfiles(foldername + "\\" + bestbin, targetfolder, true, ref progressBar1) == 0)
             {
-                ShortCuts_Make(targetfile + "\\GIS360Mobile.exe");
+                ShortCuts_Make(targetfolder + "\\GIS360Mobile.exe");
                 label1.Text = "Process finished";
                 label1.Refresh();
                 MessageBox.Show("Restarting the device BEFORE using DALNOTRO is recommended");
@@ -305,20 +305,20 @@ namespace InstallDALNOTRO_CE
         /// </summary>
         private void button_InstallNand_Click(object sender, EventArgs e)
         {
-            string targetfile = "\\NandFlash\\GIS360mobile";
-            label1.Text = targetfile;
+            string targetfolder = "\\NandFlash\\GIS360mobile";
+            label1.Text = targetfolder;
 
             decompressor deco = new decompressor();
             String foldername = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
             ShowProgressBar();
-            if (deco.extractfiles(foldername + "\\" + bestbin, targetfile, true, ref progressBar1) == 0)
+            if (deco.extractfiles(foldername + "\\" + bestbin, targetfolder, true, ref progressBar1) == 0)
             {
-                ShortCuts_Make(targetfile + "\\GIS360Mobile.exe");
+                ShortCuts_Make(targetfolder + "\\GIS360Mobile.exe");
 
                 String linkcore;
-                linkcore = (char)34 + targetfile + "\\GIS360Mobile.exe" + (char)34;
+                linkcore = '"' + targetfolder + "\\GIS360Mobile.exe" + '"';
                 MakeOneShortcut("\\NandFlash\\GIS360Mobile.lnk", linkcore.Length.ToString("D2") + "#" + linkcore);
-                ShutCutAdd(targetfile + "\\GIS360Mobile.exe");
+                ShutCutAdd(targetfolder + "\\GIS360Mobile.exe");
 
 
                 label1.Text = "Process finished";
