@@ -22,16 +22,6 @@ public class decompressor
             FileStream MyFile = null;
             try
             {
-                try
-                {
-                    Path.GetDirectoryName(FileName);
-                }
-                catch
-                {
-                }
-
-                string destnation = destfolder;
-
                 MyFile = new FileStream(FileName, FileMode.Open);
                 BinaryReader reader = new BinaryReader(MyFile);
 
@@ -68,7 +58,7 @@ public class decompressor
                         continue;
                     }
 
-                    String extractedto = destnation + "\\" + thisfilename;
+                    String extractedto = destfolder + "\\" + thisfilename;
 
                     String TargetFolder = Path.GetDirectoryName(extractedto);
                     try
