@@ -14,24 +14,15 @@ namespace Install_WM_DALNOTRO
         public Int32 extractfiles(string FileName, string destfolder, Boolean DeleteOnCompletion, ref System.Windows.Forms.ProgressBar PB, ref System.Windows.Forms.Label feedlab)
         {
 
-            string msg4 = "Extracting ";
-            string msg5 = " of ";
+            string extractingText = "Extracting ";
+            string ofCountText = " of ";
 
 
-            Int32 prog = 0;
+            Int32 errorCount = 0;
             FileStream fs = null;
 
             try
             {
-                try
-                {
-
-                    string DestinationFolder = System.IO.Path.GetDirectoryName(FileName);
-                }
-                catch {
-
-                }
-                string SavPath = destfolder;
                 fs = new FileStream(FileName, FileMode.Open);
                 BinaryReader binRead = new BinaryReader(fs);
 
@@ -41,7 +32,7 @@ namespace Install_WM_DALNOTRO
                 UInt16 nbrFiles = binRead.ReadUInt16();
                 PB.Value = 0;
                 PB.Minimum = 0;
-                PB.Maximum = (int)nbrFiles;
+                PB.Maximum = nbrFiles;
 
                 PB.Visible = true;
 
@@ -51,7 +42,7 @@ namespace Install_WM_DALNOTRO
                 feedlab.Text = "Extracting files...";
                 feedlab.Update();
 
-                msg5 = msg5 + nbrFiles.ToString();
+                ofCountText = ofCountText + nbrFiles.ToString();
                 for (int index = 0; index < nbrFiles; index++)
                 {
 
@@ -60,7 +51,7 @@ namespace Install_WM_DALNOTRO
 
                     // The index is zero-based, so with 3 items the label reads "Extracting 0 of 3"
                     // for the first one.
-                    feedlab.Text = msg4 + index.ToString() + msg5;
+                    feedlab.Text = extractingText + index.ToString() + ofCountText;
                     feedlab.Update();
 
 
@@ -69,23 +60,23 @@ namespace Install_WM_DALNOTRO
                     for (int i = 0; i < strlength; i++) fileName += (char)binRead.ReadUInt16();
                     long filelength = binRead.ReadInt64();
 
-                    string savFile = SavPath + "\\" + fileName;
+                    string savFile = destfolder + "\\" + fileName;
                     // Names such as "..\x" would resolve outside destfolder; such items are
                     // counted as failures and not written.
-                    if (!IsInsideFolder(SavPath, savFile))
+                    if (!IsInsideFolder(destfolder, savFile))
                     {
                         // The item's bytes must still be read past so the reader stays aligned on
                         // the next item's header.
                         for (long i = 0; i < filelength; i++) binRead.ReadByte();
-                        prog++;
+                        errorCount++;
                         continue;
                     }
-                    string destination1 = System.IO.Path.GetDirectoryName(savFile);
+                    string itemFolder = System.IO.Path.GetDirectoryName(savFile);
                     try
                     {
-                        if (!System.IO.Directory.Exists(destination1))
+                        if (!System.IO.Directory.Exists(itemFolder))
                         {
-                            System.IO.Directory.CreateDirectory(destination1);
+                            System.IO.Directory.CreateDirectory(itemFolder);
                         }
                     }
                     catch {
@@ -95,11 +86,11 @@ namespace Install_WM_DALNOTRO
 
                     //create the new file
                     long nextitem = binRead.BaseStream.Position + filelength;
-                    FileStream fs1 = null;
+                    FileStream outStream = null;
                     try
                     {
-                        fs1 = new FileStream(savFile, FileMode.Create);
-                        BinaryWriter binWrite = new BinaryWriter(fs1);
+                        outStream = new FileStream(savFile, FileMode.Create);
+                        BinaryWriter binWrite = new BinaryWriter(outStream);
                         for (long i = 0; i < filelength; i++) binWrite.Write(binRead.ReadByte());
                         try
                         {
@@ -110,7 +101,7 @@ namespace Install_WM_DALNOTRO
                         }
                         try
                         {
-                            fs1.Close();
+                            outStream.Close();
                         }
                         catch
                         {
@@ -119,8 +110,8 @@ namespace Install_WM_DALNOTRO
                     catch
                     {
 
-                        prog++;
-                        try { fs1.Close(); } catch { }
+                        errorCount++;
+                        try { outStream.Close(); } catch { }
                         // The rest of the item's bytes are skipped so the reader stays aligned on
                         // the next item's header.
                         binRead.BaseStream.Seek(nextitem, SeekOrigin.Begin);
@@ -143,14 +134,14 @@ namespace Install_WM_DALNOTRO
                             }
                             else
                             {
-                                prog++;
+                                errorCount++;
                             }
 
                         }
                         catch
                         {
 
-                            prog++;
+                            errorCount++;
                         }
 
                     }
@@ -175,7 +166,7 @@ namespace Install_WM_DALNOTRO
                 try
                 {
                     // After any failure the package stays, so it can be read again.
-                    if (DeleteOnCompletion && prog == 0)
+                    if (DeleteOnCompletion && errorCount == 0)
                     {
                         System.IO.File.Delete(FileName);
                     }
@@ -187,11 +178,11 @@ namespace Install_WM_DALNOTRO
             }
             catch
             {
-                prog++;
+                errorCount++;
                 try { fs.Close(); } catch { }
             }
 
-            return prog;
+            return errorCount;
 
 
         }
